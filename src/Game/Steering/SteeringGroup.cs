@@ -1,0 +1,7 @@
+namespace Game.Steering
+{
+	public abstract class SteeringGroup
+	{
+		public abstract SteeringOutput Calculate(MovingEntity entity);
+	}
+}
