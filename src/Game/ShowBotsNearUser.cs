@@ -10,8 +10,8 @@ namespace Game
         {
             namespace Actions
             {
-                using BehaviorDesigner.Runtime;
-                using BehaviorDesigner.Runtime.Tasks;
+                using global::BehaviorDesigner.Runtime;
+                using global::BehaviorDesigner.Runtime.Tasks;
 
                 /// <summary>
                 /// BehaviorDesigner action which is used to manage visibility of npc ships depending on points.

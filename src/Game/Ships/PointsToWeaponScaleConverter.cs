@@ -1,4 +1,4 @@
-using Config = Game.Configuration.Config;
+using Config = Game.Config;
 using UnityEngine;
 
 namespace Game.Ships

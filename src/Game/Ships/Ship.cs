@@ -5,8 +5,7 @@ using System;
 using Core;
 using Core.Security;
 using Core.Math;
-using Core.FX;
-using Config = Game.Configuration.Config;
+using Config = Game.Config;
 
 namespace Game.Ships
 {
@@ -316,6 +315,22 @@ namespace Game.Ships
 			Gizmos.DrawLine(new Vector3(bounds.min.x, bounds.max.y), bounds.max);
 			Gizmos.DrawLine(bounds.max, new Vector3(bounds.max.x, bounds.min.y));
 			Gizmos.DrawLine(new Vector3(bounds.max.x, bounds.min.y), bounds.min);
+		}
+
+		/// <summary>
+		/// Switches the ship's own colliders off (so that rays cast from the ship don't start inside it).
+		/// </summary>
+		public void DisableColliders()
+		{
+			Array.ForEach(GetComponents<Collider2D>(), c => c.enabled = false);
+		}
+
+		/// <summary>
+		/// Switches the ship's own colliders on again.
+		/// </summary>
+		public void EnableColliders()
+		{
+			Array.ForEach(GetComponents<Collider2D>(), c => c.enabled = true);
 		}
 
 		public void Shock()

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Config = Game.Configuration.Config;
+using Config = Game.Config;
 
 namespace Game.Ships
 {

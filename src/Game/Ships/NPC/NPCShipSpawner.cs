@@ -14,5 +14,12 @@ namespace Game.Ships.NPC
         {
             shipToSpawn = null;
         }
+
+        protected override Vector3 GetNewShipPosition()
+        {
+            Vector3 point = Random.insideUnitCircle;
+            float distance = Random.Range(0.0f, Config.main.levelMovingAreaSize / 2.0f);
+            return point.normalized * distance;
+        }
     }
 }
