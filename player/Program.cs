@@ -76,7 +76,7 @@ namespace Player
 			if (EngineHost.guiDrawn.Contains("Button: " + name))
 			{
 				EngineHost.PressGuiButton(name);
-				return Step(1, "Clicked the dialog's " + name);
+				return Step(2, "Clicked the dialog's " + name);
 			}
 			var button = EngineHost.sceneObjects.Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == name && b.interactable);
 			if (button == null) return "No button " + name + " on the screen";
@@ -96,6 +96,11 @@ namespace Player
 		// One finger; inside the rate-me stars panel it sends that panel's pointer events.
 		static string Touch(Vector2 position, bool down)
 		{
+			if (down && Input.touchCount > 0)
+			{
+				EngineHost.TouchUp(0);
+				EngineHost.Frame();
+			}
 			if (down) EngineHost.TouchDown(0, position);
 			else EngineHost.TouchMove(0, position);
 			var said = Step(1, (down ? "Touched " : "Moved to ") + position);
@@ -120,7 +125,8 @@ namespace Player
 				screen.Append("[" + widget.name + "]");
 				foreach (var text in widget.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0)) screen.Append(" " + text.name + "=" + text.text);
 				foreach (var field in widget.GetComponentsInChildren<InputField>()) screen.Append(" " + field.name + "='" + field.text + "'");
-				screen.Append("\n  buttons: " + string.Join(", ", widget.GetComponentsInChildren<Button>().Select(b => b.name)) + "\n");
+				var buttons = widget.GetComponentsInChildren<Button>().Select(b => b.name).ToList();
+				screen.Append(buttons.Count > 0 ? "\n  buttons: " + string.Join(", ", buttons) + "\n" : "\n");
 			}
 			if (EngineHost.guiDrawn.Count > 0) screen.Append("Dialog: " + string.Join(" | ", EngineHost.guiDrawn) + "\n");
 			var environment = Game.Environment.main;
