@@ -307,40 +307,42 @@ namespace UnityEngine
 				}
 			}
 
-			var colliders = Colliders(AllLayers).ToList();
+			foreach (var b in bodies.Where(b => !b.isKinematic)) b.velocity = (predicted[b] - start[b]) / dt;
+
+			var colliders = Colliders(AllLayers).Select(c =>
+			{
+				var body = c.attachedRigidbody;
+				var shift = body == null || !predicted.ContainsKey(body) ? Vector2.zero : predicted[body] - start[body];
+				return (c, body, shape: Shape.Of(c, shift), radius: c.boundingRadius, layer: c.gameObject.layer);
+			}).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			var entered = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
-				var ca = colliders[i];
-				var ba = ca.attachedRigidbody;
+				var (ca, ba, sa, ra, la) = colliders[i];
 				for (int k = i + 1; k < colliders.Count; k++)
 				{
-					var cb = colliders[k];
-					var bb = cb.attachedRigidbody;
-					if (ba == bb || (ba == null && bb == null) || ignored[ca.gameObject.layer, cb.gameObject.layer]) continue;
+					var (cb, bb, sb, rb, lb) = colliders[k];
+					if (ba == bb || ignored[la, lb]) continue;
+					float reach = ra + rb;
+					if ((sa.center - sb.center).sqrMagnitude > reach * reach) continue;
 					bool solid = !ca.isTrigger && !cb.isTrigger;
 					if (solid && InverseMass(ba) + InverseMass(bb) == 0) continue;
-					var sa = Shape.Of(ca, ba == null || !predicted.ContainsKey(ba) ? Vector2.zero : predicted[ba] - start[ba]);
-					var sb = Shape.Of(cb, bb == null || !predicted.ContainsKey(bb) ? Vector2.zero : predicted[bb] - start[bb]);
-					float reach = ca.boundingRadius + cb.boundingRadius;
-					if ((sa.center - sb.center).sqrMagnitude > reach * reach || !Overlap(sa, sb, out var normal, out var depth)) continue;
+					if (!Overlap(sa, sb, out var normal, out var depth)) continue;
 					var pair = ca.id < cb.id ? (ca, cb) : (cb, ca);
 					now.Add(pair);
 					if (!contacts.Contains(pair)) entered.Add(pair);
 					if (!solid) continue;
 					float wa = InverseMass(ba), wb = InverseMass(bb);
 					var push = normal * depth / (wa + wb);
-					if (wa > 0) predicted[ba] -= push * wa;
-					if (wb > 0) predicted[bb] += push * wb;
+					var closing = Vector2.Dot((bb == null ? Vector2.zero : bb.velocity) - (ba == null ? Vector2.zero : ba.velocity), normal);
+					var impulse = normal * Mathf.Min(closing, 0) / (wa + wb);
+					if (wa > 0) { predicted[ba] -= push * wa; ba.velocity += impulse * wa; }
+					if (wb > 0) { predicted[bb] += push * wb; bb.velocity -= impulse * wb; }
 				}
 			}
 
-			foreach (var b in bodies.OrderBy(b => Depth(b.transform)))
-			{
-				if (!b.isKinematic) b.velocity = (predicted[b] - start[b]) / dt;
-				b.position = predicted[b];
-			}
+			foreach (var b in bodies.OrderBy(b => Depth(b.transform))) b.position = predicted[b];
 			contacts = now;
 			foreach (var (a, b) in entered)
 			{
