@@ -159,16 +159,16 @@ namespace Tests
 			var user = StartLevel();
 			user.AddPoints(100);
 			var obstacle = Find<Game.Field.Obstacle>();
-			user.position = obstacle.transform.position + new Vector3(-3.5f, 0);
+			obstacle.transform.position = user.position + new Vector3(0, 3.5f);
 			EngineHost.Frames(2);
 
 			Assert.Equal(90, user.totalPoints.value);
 			Assert.True(user.GetComponentsInChildren<_2dxFX_LightningBolt>().All(b => b.enabled));
-			Assert.True(user.velocity.x < 0);
+			Assert.True(user.velocity.y < 0);
 
-			user.position = obstacle.transform.position + new Vector3(-10, 0);
+			obstacle.transform.position = user.position + new Vector3(0, 20);
 			Do("touch 1000 300");
-			user.position = obstacle.transform.position + new Vector3(-3.5f, 0);
+			obstacle.transform.position = user.position + new Vector3(0, 3.5f);
 			EngineHost.Frames(2);
 			Assert.Null(Environment.main.userShip);
 		}

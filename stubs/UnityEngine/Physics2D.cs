@@ -76,6 +76,7 @@ namespace UnityEngine
 	{
 		public float distance = 1;
 		public bool autoConfigureDistance = true, maxDistanceOnly;
+		public DistanceJoint2D() { autoConfigureConnectedAnchor = false; }
 		internal override float length { get { return distance; } }
 		internal override bool onlyPulls { get { return maxDistanceOnly; } }
 	}
@@ -157,6 +158,8 @@ namespace UnityEngine
 				else shape.radius = c.boundingRadius;
 				return shape;
 			}
+
+			public Shape Inflated(float by) { var s = this; s.radius += by; s.half += new Vector2(by, by); return s; }
 
 			public Vector2 ToLocal(Vector2 p) { var d = p - center; return new Vector2(Vector2.Dot(d, u), Vector2.Dot(d, v)); }
 		}
@@ -328,11 +331,14 @@ namespace UnityEngine
 					if ((sa.center - sb.center).sqrMagnitude > reach * reach) continue;
 					bool solid = !ca.isTrigger && !cb.isTrigger;
 					if (solid && InverseMass(ba) + InverseMass(bb) == 0) continue;
-					if (!Overlap(sa, sb, out var normal, out var depth)) continue;
 					var pair = ca.id < cb.id ? (ca, cb) : (cb, ca);
+					// A contact lasts while the shapes stay within a small distance (Unity's contact offset).
+					float slop = contacts.Contains(pair) ? 0.05f : 0;
+					if (!Overlap(sa.Inflated(slop), sb, out var normal, out var depth)) continue;
+					depth -= slop;
 					now.Add(pair);
 					if (!contacts.Contains(pair)) entered.Add(pair);
-					if (!solid) continue;
+					if (!solid || depth <= 0) continue;
 					float wa = InverseMass(ba), wb = InverseMass(bb);
 					var push = normal * depth / (wa + wb);
 					var closing = Vector2.Dot((bb == null ? Vector2.zero : bb.velocity) - (ba == null ? Vector2.zero : ba.velocity), normal);
