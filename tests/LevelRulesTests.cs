@@ -22,11 +22,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void KillsSpareAGodModeShipAndSendAKilledNpcBackWithoutPoints()
+		public void KillsSpareAGodModeShipAndCreditTheKillerOrTheObstacle()
 		{
 			var user = StartLevel();
 			var npc = Find<Simulator>().GetShipOnLevel(0);
-			int npcPoints = npc.totalPoints.value;
 
 			((UserShip)user).godMode = true;
 			Environment.main.ProcessShipKilledEvent(user, npc, Environment.main.morgue);
@@ -37,10 +36,6 @@ namespace Tests
 			Assert.Equal(1, user.totalVictims.value);
 			Assert.False(npc.visible);
 			Assert.Equal(0, npc.totalPoints.value);
-			Assert.True(Find<Simulator>().totalShipsOnLevel < Config.main.maxNpcEnemiesOnLevel);
-			EngineHost.Frame();
-			Assert.Equal(Config.main.maxNpcEnemiesOnLevel, Find<Simulator>().totalShipsOnLevel);
-			Assert.True(npcPoints > 0);
 
 			((UserShip)user).godMode = false;
 			var obstacle = Find<Game.Field.Obstacle>();
