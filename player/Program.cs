@@ -125,7 +125,7 @@ namespace Player
 				screen.Append("[" + widget.name + "]");
 				foreach (var text in widget.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0)) screen.Append(" " + text.name + "=" + text.text);
 				foreach (var field in widget.GetComponentsInChildren<InputField>()) screen.Append(" " + field.name + "='" + field.text + "'");
-				var buttons = widget.GetComponentsInChildren<Button>().Select(b => b.name).ToList();
+				var buttons = widget.GetComponentsInChildren<Button>().Select(b => b.name + (b.image.sprite != null ? "(" + b.image.sprite.name + ")" : "")).ToList();
 				screen.Append(buttons.Count > 0 ? "\n  buttons: " + string.Join(", ", buttons) + "\n" : "\n");
 			}
 			if (EngineHost.guiDrawn.Count > 0) screen.Append("Dialog: " + string.Join(" | ", EngineHost.guiDrawn) + "\n");
