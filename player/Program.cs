@@ -58,7 +58,7 @@ namespace Player
 					case "show": return Show();
 				}
 			}
-			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
 			{
 				return "Bad command: " + line;
 			}

@@ -40,7 +40,7 @@ namespace Tests
 		/// <summary>Runs the seconds of game time at the frame rate the game asks for.</summary>
 		protected static void Wait(float seconds)
 		{
-			EngineHost.Frames(Mathf.RoundToInt(seconds * (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60)));
+			EngineHost.Frames((int)System.Math.Round(seconds * (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60)));
 		}
 
 		/// <summary>A typed command of the start.</summary>

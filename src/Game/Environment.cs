@@ -214,8 +214,7 @@ namespace Game
 						return;
 					}
 
-					food.points = points / pieces + (i < points % pieces ? 1 : 0);
-					food.transform.position = ship.position + (Vector3)(Random.insideUnitCircle * ship.volumeRadius);
+					food.Hold(points / pieces + (i < points % pieces ? 1 : 0), ship.position + (Vector3)(Random.insideUnitCircle * ship.volumeRadius));
 				}
 			}
 		}

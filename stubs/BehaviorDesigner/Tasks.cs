@@ -1,5 +1,5 @@
 // Small working replacement of the behaviour-tree package (not its code): tasks, their statuses and
-// the composites that a plain tree needs (sequence, selector, parallel, repeater).
+// the composites that a plain tree needs (sequence, parallel, repeater).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,24 +87,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 				if (status != TaskStatus.Success) return status;
 			}
 			return TaskStatus.Success;
-		}
-	}
-
-	/// <summary>Runs its tasks in order until one succeeds.</summary>
-	[Serializable]
-	public class Selector : ParentTask
-	{
-		[NonSerialized] int current;
-		public override void OnStart() { current = 0; }
-
-		public override TaskStatus OnUpdate()
-		{
-			for (; current < tasks.Count; current++)
-			{
-				var status = tasks[current].Tick();
-				if (status != TaskStatus.Failure) return status;
-			}
-			return TaskStatus.Failure;
 		}
 	}
 

@@ -214,15 +214,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
-		public void Invoke(string methodName, float time) { StartCoroutine(Later(methodName, time)); }
-
-		IEnumerator Later(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			EngineHost.Message(this, methodName);
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>Position, rotation and scale of an object, relative to its parent.</summary>
@@ -285,8 +276,6 @@ namespace UnityEngine
 			var scale = lossyScale;
 			return new Vector3(local.x / scale.x, local.y / scale.y, scale.z == 0 ? 0 : local.z / scale.z);
 		}
-
-		public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
 	}
 
 	/// <summary>The transform of a UI element: its rectangle, in screen pixels on an overlay canvas.</summary>

@@ -20,7 +20,6 @@ namespace UnityEngine
 
 		public Vector2 position { get { return transform.position; } set { transform.position = value; } }
 		public float rotation { get { return transform.eulerAngles.z; } set { MoveRotation(value); } }
-		public void MovePosition(Vector2 target) { position = target; }
 		public void MoveRotation(float angle) { transform.rotation = Quaternion.Euler(0, 0, angle); }
 
 		public void AddForce(Vector2 amount, ForceMode2D mode = ForceMode2D.Force)
@@ -58,7 +57,7 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 		internal Vector2 halfSize { get { var s = transform.lossyScale; return new Vector2(size.x * Mathf.Abs(s.x), size.y * Mathf.Abs(s.y)) / 2; } }
 		internal override float boundingRadius { get { return halfSize.magnitude; } }
 	}
@@ -88,8 +87,6 @@ namespace UnityEngine
 		public Collider2D collider;
 		public Vector2 point, normal;
 		public float distance, fraction;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
@@ -98,7 +95,6 @@ namespace UnityEngine
 		public Collider2D collider, otherCollider;
 		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics2D
@@ -109,7 +105,6 @@ namespace UnityEngine
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 		internal static void Reset() { Array.Clear(ignored, 0, ignored.Length); contacts.Clear(); }
 
 		static IEnumerable<Collider2D> Colliders(int layerMask)
@@ -167,7 +162,7 @@ namespace UnityEngine
 		// Whether two shapes overlap, with the normal from a to b and the depth to push them apart.
 		static bool Overlap(Shape a, Shape b, out Vector2 normal, out float depth)
 		{
-			normal = Vector2.right;
+			normal = new Vector2(1, 0);
 			depth = 0;
 			if (!a.box && !b.box)
 			{

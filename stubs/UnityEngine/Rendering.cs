@@ -11,7 +11,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string property, Color value) { colors[property] = value; }
 		public Color GetColor(string property) { return colors.TryGetValue(property, out var c) ? c : Color.white; }
 	}
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public int sortingOrder, sortingLayerID;
 		public string sortingLayerName = "Default";
 		[NonSerialized] public Material[] materials = { new Material() };
-		public Material material { get { return materials[0]; } set { materials[0] = value; } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -58,7 +56,6 @@ namespace UnityEngine
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		public bool isInitialized { get { return gameObject.activeInHierarchy; } }
 		public void SetBool(string parameter, bool value) { bools[parameter] = value; }
-		public bool GetBool(string parameter) { return bools.TryGetValue(parameter, out var v) && v; }
 	}
 
 	public class AudioClip : Object
@@ -68,8 +65,6 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1;
 
 		public void PlayOneShot(AudioClip sound, float volumeScale = 1)
 		{
@@ -104,7 +99,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
 	}
 
@@ -112,7 +106,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
 		public void AddListener(UnityAction<T> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T> call) { listeners.Remove(call); }
 		public void Invoke(T argument) { foreach (var l in listeners.ToArray()) l(argument); }
 	}
 }
@@ -139,7 +132,7 @@ namespace UnityEngine.UI
 
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite, pressedSprite, disabledSprite;
+		public Sprite pressedSprite;
 	}
 
 	public class Selectable : MonoBehaviour

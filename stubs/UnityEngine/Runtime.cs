@@ -33,7 +33,7 @@ namespace UnityEngine
 		internal static void Reset() { time = deltaTime = unscaledDeltaTime = unscaledTime = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, Mouse0 }
+	public enum KeyCode { None, Escape }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -41,7 +41,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -53,17 +52,13 @@ namespace UnityEngine
 		static List<Touch> current = new List<Touch>();
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
 		public static Touch[] touches { get { return current.ToArray(); } }
 		public static int touchCount { get { return current.Count; } }
-		public static Touch GetTouch(int index) { return current[index]; }
-		public static bool multiTouchEnabled = true;
 
 		/// <summary>The mouse follows the first finger, as Unity simulates the mouse with touches.</summary>
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButton(int button) { return button == 0 && current.Any(t => t.phase != TouchPhase.Ended); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && current.Any(t => t.phase == TouchPhase.Began); }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && current.Any(t => t.phase == TouchPhase.Ended); }
 
 		internal static void SetTouch(int finger, Vector2 position, bool down)
 		{
@@ -90,7 +85,7 @@ namespace UnityEngine
 				}
 				var position = finger.Value.Value;
 				var phase = !known ? TouchPhase.Began : position == before.position ? TouchPhase.Stationary : TouchPhase.Moved;
-				current.Add(new Touch { fingerId = finger.Key, position = position, deltaPosition = known ? position - before.position : Vector2.zero, phase = phase });
+				current.Add(new Touch { fingerId = finger.Key, position = position, phase = phase });
 			}
 			if (current.Count > 0) mousePosition = current[0].position;
 		}
@@ -106,14 +101,13 @@ namespace UnityEngine
 		public static int height = 720;
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
 	public static class Application
 	{
 		/// <summary>A desktop player here; the start and the tests may set another.</summary>
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static int targetFrameRate = -1;
-		public static bool isPlaying { get { return true; } }
 		public static void Quit() { EngineHost.quitRequested = true; }
 		public static void OpenURL(string url) { EngineHost.openedUrls.Add(url); Debug.Log("Opened URL " + url); }
 	}
@@ -140,13 +134,9 @@ namespace UnityEngine
 		internal static void Reload() { values = null; }
 
 		public static bool HasKey(string key) { return all.ContainsKey(key); }
-		public static void DeleteKey(string key) { all.Remove(key); Save(); }
-		public static void DeleteAll() { all.Clear(); Save(); }
 		public static void SetInt(string key, int value) { all[key] = value.ToString(); Save(); }
-		public static void SetFloat(string key, float value) { all[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); Save(); }
 		public static void SetString(string key, string value) { all[key] = value; Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { return all.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return all.TryGetValue(key, out var v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return all.TryGetValue(key, out var v) ? v : defaultValue; }
 
 		public static void Save()
@@ -162,8 +152,6 @@ namespace UnityEngine
 		public static string ToJson(object obj) { return Write(obj, obj.GetType()).ToJsonString(); }
 
 		public static T FromJson<T>(string json) { return (T)Read(JsonNode.Parse(json), typeof(T)); }
-
-		public static void FromJsonOverwrite(string json, object target) { ReadFields(JsonNode.Parse(json) as JsonObject, target); }
 
 		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
@@ -229,9 +217,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.log.Add(message?.ToString()); Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
-		public static void LogException(Exception exception) { EngineHost.ReportException(exception); }
 	}
 
 	/// <summary>Immediate-mode GUI: draws nothing, records what is drawn and answers pressed buttons.</summary>

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Game.Foods
 {
 	/// <summary>
@@ -5,5 +7,13 @@ namespace Game.Foods
 	/// </summary>
 	public class ShipFood : Food
 	{
+		/// <summary>
+		/// Holds points of a killed ship at the place given.
+		/// </summary>
+		public void Hold(int shipPoints, Vector3 place)
+		{
+			points = shipPoints;
+			transform.position = place;
+		}
 	}
 }
