@@ -391,6 +391,7 @@ namespace Player
 			board.userRecord = Record("UserRecord", board.transform, "");
 			hud.losingPointsWarning = Label("LosingPointsWarning", canvas, "Too far from your weapon!").gameObject;
 			hud.losingPointsWarning.AddComponent<LosingPointsWarning>();
+			hud.losingPointsWarning.SetActive(false);
 			hud.coinsPanel = Panel("CoinsPanel", canvas, active: false);
 
 			var gameOver = Panel("GameOver", canvas, active: false).AddComponent<GameOverWidget>();
