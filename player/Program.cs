@@ -146,6 +146,8 @@ namespace Player
 					screen.Append(string.Format(CultureInfo.InvariantCulture, "You: {0} at {1} heading {2:F0}, points {3}, weapon size {4:F2}, weapon {5}\n",
 						user.name, user.position, user.orientation, user.totalPoints, user.weapon.transform.localScale.x,
 						user.weaponDetached ? "off the tail at " + user.weapon.position : "on the tail"));
+					var marker = EngineHost.sceneObjects.Select(g => g.GetComponent<Game.Ships.User.WeaponMarker>()).FirstOrDefault(m => m != null);
+					if (marker != null) screen.Append("Weapon off screen, marked at " + marker.transform.position + "\n");
 				}
 				else screen.Append("You: dead\n");
 				foreach (var npc in EngineHost.sceneObjects.Select(g => g.GetComponent<NPCShip>()).Where(s => s != null))
