@@ -37,6 +37,15 @@ namespace Tests
 			EngineHost.Frame();
 		}
 
+		/// <summary>Goes from Home into the level and runs it (past the user's ship's birth by default).</summary>
+		protected static Game.Ships.Ship StartLevel(float seconds = 3.5f)
+		{
+			Load("Home");
+			Load("Location");
+			Wait(seconds);
+			return Game.Environment.main.userShip;
+		}
+
 		/// <summary>Runs the seconds of game time at the frame rate the game asks for.</summary>
 		protected static void Wait(float seconds)
 		{

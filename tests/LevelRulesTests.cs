@@ -13,13 +13,6 @@ namespace Tests
 {
 	public class LevelRulesTests : GameTest
 	{
-		static Ship StartLevel()
-		{
-			Load("Home");
-			Load("Location");
-			Wait(3.5f);
-			return Environment.main.userShip;
-		}
 
 		[Fact]
 		public void KillsSpareAGodModeShipAndCreditTheKillerOrTheObstacle()

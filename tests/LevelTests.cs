@@ -12,14 +12,6 @@ namespace Tests
 {
 	public class LevelTests : GameTest
 	{
-		// The level running, the user's ship past its birth, the NPC ships made.
-		static Ship StartLevel()
-		{
-			Load("Home");
-			Load("Location");
-			Wait(3.5f);
-			return Environment.main.userShip;
-		}
 
 		static NPCShip Npc(int index = 0) { return Find<Simulator>().GetShipOnLevel(index); }
 

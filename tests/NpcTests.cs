@@ -17,13 +17,6 @@ namespace Tests
 	{
 		static Simulator simulator { get { return Find<Simulator>(); } }
 
-		static Ship StartLevel(float seconds = 3.5f)
-		{
-			Load("Home");
-			Load("Location");
-			Wait(seconds);
-			return Environment.main.userShip;
-		}
 
 		static NPCShip[] Visible() { return EngineHost.sceneObjects.Select(g => g.GetComponent<NPCShip>()).Where(s => s != null).ToArray(); }
 
