@@ -351,7 +351,14 @@ namespace Player
 					{
 						tasks =
 						{
-							new SelectAvoidDangerTarget { targetPosition = new SharedVector3 { Name = "TargetPosition" }, dangerLayer = (LayerMask)Mask("Ship") }
+							new Sequence
+							{
+								tasks =
+								{
+									new SelectAvoidDangerTarget { targetPosition = new SharedVector3 { Name = "TargetPosition" }, dangerLayer = (LayerMask)Mask("Ship") },
+									new MoveToPosition { targetPosition = new SharedVector3 { Name = "TargetPosition" } }
+								}
+							}
 						}
 					},
 					new Repeater
@@ -367,11 +374,13 @@ namespace Player
 										killedShipFoodPosition = new SharedVector3 { Name = "KilledShipFoodPosition" },
 										hasFoodToEat = new SharedBool { Name = "HasFoodToEat" }
 									},
+									new MoveToPosition { targetPosition = new SharedVector3 { Name = "KilledShipFoodPosition" } },
 									new StopSearchingKilledShipFood()
 								}
 							}
 						}
-					}
+					},
+					new Repeater { tasks = { new ReturnWeaponToTail() } }
 				}
 			};
 			return EngineHost.MakePrefab(tree);

@@ -103,9 +103,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheShipTasksWanderSpotDangerAndLearnWhereKilledShipFoodLies()
+		public void TheShipTasksWanderAvoidDangerEatKilledShipFoodAndTakeTheWeaponBack()
 		{
 			var user = StartLevel(2f);
+			((Game.Ships.User.UserShip)user).godMode = true;
 			var npc = Visible().Single();
 			var tree = TreeOf(npc);
 			float heading = npc.orientation;
@@ -117,13 +118,29 @@ namespace Tests
 			EngineHost.Frames(2);
 			Assert.True(float.IsFinite(target.Value.x));
 			Assert.True(Vector3.Distance(target.Value, user.position) > 5);
+			Wait(0.6f);
+			Assert.True(Vector3.Angle(npc.forward, target.Value - npc.position) < 10);
 
-			npc.searchingForKilledShipFood = true;
-			npc.KillShipAt(new Vector3(5, 6));
+			var victim = Enumerable.Range(0, simulator.totalShipsOnLevel).Select(simulator.GetShipOnLevel).First(s => s != npc);
+			victim.position = npc.position + Quaternion.Euler(0, 0, 90) * npc.forward * 8;
+			int points = npc.totalPoints.value + victim.totalPoints.value;
+			Environment.main.ProcessShipKilledEvent(victim, npc, Environment.main.morgue);
 			Assert.True(((SharedBool)tree.GetVariable("HasFoodToEat")).Value);
-			Assert.Equal(new Vector3(5, 6), ((SharedVector3)tree.GetVariable("KilledShipFoodPosition")).Value);
+			Assert.Equal(victim.position, ((SharedVector3)tree.GetVariable("KilledShipFoodPosition")).Value);
 			EngineHost.Frame();
+			Assert.True(npc.searchingForKilledShipFood);
+			Wait(3f);
 			Assert.False(npc.searchingForKilledShipFood);
+			Assert.True(npc.totalPoints.value >= points);
+
+			npc.PerfromAttack();
+			Wait(3f);
+			Assert.False(npc.weaponDetached);
+			npc.position = user.position + new Vector3(100, 0);
+			npc.weapon.position = npc.position;
+			EngineHost.Frame();
+			Assert.False(npc.visible);
+			Assert.False(tree.gameObject.activeSelf);
 		}
 
 		[Fact]

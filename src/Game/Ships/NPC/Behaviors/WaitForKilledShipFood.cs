@@ -45,7 +45,7 @@ namespace Game.Ships.NPC.Behaviors
 		{
 			if(hasFoodToEat.Value)
 			{
-				ship.Value.searchingForKilledShipFood = false;
+				ship.Value.searchingForKilledShipFood = true;
 				return TaskStatus.Success;
 			}
 			return TaskStatus.Running;
