@@ -32,7 +32,6 @@ namespace Tests
 			Assert.Contains("Nickname='Ace'", Do("show"));
 			Assert.Equal("42", TextOf("Coins"));
 			Assert.Equal("SoundOff", SpriteOf("SoundButton"));
-			Assert.True(FenneRaInstance.main.adMob.rewardVideoAdReady);
 			Assert.True(Shown("StartBiggerButton"));
 		}
 

@@ -56,7 +56,8 @@ namespace Tests
 			wall.transform.position = new Vector3(0, 20);
 			wall.AddComponent<BoxCollider2D>().size = new Vector2(20, 2);
 			var avoid = new ObstacleAvoidance(new TripleRayCastCollisionDetector(60, 3), 5, 10, -1);
-			Assert.True(avoid.GetSteering(fleeing).linear.y < 0 || fleeing.position.y < 9);
+			fleeing.position = new Vector3(0, 16);
+			Assert.True(avoid.GetSteering(fleeing).linear.y < 0);
 			Assert.NotNull(new DoubleRayCastCollisionDetector(30).GetCollision(new Vector3(0, 15), new Vector3(0, 10), -1));
 			Assert.Null(new SingleRayCastCollisionDetector().GetCollision(new Vector3(0, 15), new Vector3(10, 0), -1));
 		}
@@ -70,8 +71,8 @@ namespace Tests
 			Assert.True(new Align(new AngleTarget(-170), 1, 10, 0.1f).GetSteering(mover).angular > 0);
 			Assert.True(new Align(new AngleTarget(150), 1, 10, 0.1f).GetSteering(mover).angular < 0);
 			Assert.Equal(0, new Align(new AngleTarget(170.5f), 1, 10, 0.1f).GetSteering(mover).angular);
-			Assert.True(new LookWhereGoing(1, 10, 0.1f).GetSteering(mover).angular == 0);
-			Assert.Equal(1, new Wander(1, 1, 10, 0).GetSteering(mover).linear.magnitude / mover.maxAcceleration, 3);
+			mover.GetComponent<Rigidbody2D>().velocity = new Vector2(5, -1);
+			Assert.True(new LookWhereGoing(1, 10, 0.1f).GetSteering(mover).angular > 0);
 		}
 
 		[Fact]

@@ -39,7 +39,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, null, null, parent); }
 
 		public static void Destroy(Object obj) { EngineHost.Destroy(obj, false); }
-		public static void DestroyImmediate(Object obj) { EngineHost.Destroy(obj, true); }
 		public static void DontDestroyOnLoad(Object obj) { (obj is Component c ? c.gameObject : (GameObject)obj).transform.root.gameObject.keptAcrossScenes = true; }
 
 		public static T FindObjectOfType<T>() where T : Object

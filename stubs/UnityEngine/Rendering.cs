@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public void SetColor(string property, Color value) { colors[property] = value; }
-		public Color GetColor(string property) { return colors.TryGetValue(property, out var c) ? c : Color.white; }
 	}
 
 	public class TextAsset : Object
@@ -117,7 +116,6 @@ namespace UnityEngine.UI
 	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class Text : Graphic
