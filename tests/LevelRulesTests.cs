@@ -13,7 +13,6 @@ namespace Tests
 {
 	public class LevelRulesTests : GameTest
 	{
-
 		[Fact]
 		public void KillsSpareAGodModeShipAndCreditTheKillerOrTheObstacle()
 		{

@@ -12,7 +12,6 @@ namespace Tests
 {
 	public class LevelTests : GameTest
 	{
-
 		static NPCShip Npc(int index = 0) { return Find<Simulator>().GetShipOnLevel(index); }
 
 		[Fact]

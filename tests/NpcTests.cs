@@ -17,7 +17,6 @@ namespace Tests
 	{
 		static Simulator simulator { get { return Find<Simulator>(); } }
 
-
 		static NPCShip[] Visible() { return EngineHost.sceneObjects.Select(g => g.GetComponent<NPCShip>()).Where(s => s != null).ToArray(); }
 
 		static BehaviorTree TreeOf(NPCShip ship)
