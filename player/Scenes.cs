@@ -374,7 +374,7 @@ namespace Player
 										killedShipFoodPosition = new SharedVector3 { Name = "KilledShipFoodPosition" },
 										hasFoodToEat = new SharedBool { Name = "HasFoodToEat" }
 									},
-									new MoveToPosition { targetPosition = new SharedVector3 { Name = "KilledShipFoodPosition" } },
+									new MoveToPosition { targetPosition = new SharedVector3 { Name = "KilledShipFoodPosition" }, maxMoveDuration = 8 },
 									new StopSearchingKilledShipFood()
 								}
 							}

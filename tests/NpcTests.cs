@@ -121,14 +121,15 @@ namespace Tests
 			Assert.True(Vector3.Angle(npc.forward, target.Value - npc.position) < 10);
 
 			var victim = Enumerable.Range(0, simulator.totalShipsOnLevel).Select(simulator.GetShipOnLevel).First(s => s != npc);
-			victim.position = npc.position + Quaternion.Euler(0, 0, 90) * npc.forward * 8;
+			victim.position = npc.position + new Vector3(0, 25);
+			user.position = victim.position + new Vector3(6, 5);
 			int points = npc.totalPoints.value + victim.totalPoints.value;
 			Environment.main.ProcessShipKilledEvent(victim, npc, Environment.main.morgue);
 			Assert.True(((SharedBool)tree.GetVariable("HasFoodToEat")).Value);
 			Assert.Equal(victim.position, ((SharedVector3)tree.GetVariable("KilledShipFoodPosition")).Value);
 			EngineHost.Frame();
 			Assert.True(npc.searchingForKilledShipFood);
-			Wait(3f);
+			Wait(8f);
 			Assert.False(npc.searchingForKilledShipFood);
 			Assert.True(npc.totalPoints.value >= points);
 
