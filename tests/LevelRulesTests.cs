@@ -49,6 +49,11 @@ namespace Tests
 			Assert.Equal(6.5f, Scale(4500));
 			Assert.Equal(7f, Scale(6000));
 			Assert.Equal(9f, Scale(100000));
+
+			var levels = Config.main.weaponSizesPoints;
+			Config.main.weaponSizesPoints = new[] { 0, 50, 100, 300 };
+			try { Assert.Equal(1f, Scale(30)); }
+			finally { Config.main.weaponSizesPoints = levels; }
 		}
 
 		[Fact]

@@ -66,6 +66,9 @@ namespace Tests
 			Do("touch 160 260");
 			Do("wait 20");
 			Assert.InRange(user.orientation, 85, 95);
+			float speed = user.velocity.magnitude;
+			Do("move 160 60");
+			Assert.True(user.velocity.magnitude < speed / 2);
 			Do("release");
 			Do("wait 60");
 			Assert.True(user.velocity.magnitude < 0.5f);

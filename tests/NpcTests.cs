@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using BehaviorDesigner.Runtime;
 using Game;
 using Game.Ships;
@@ -99,6 +100,13 @@ namespace Tests
 			Assert.True(shooter.weaponDetached);
 			Assert.True(Vector2.Dot(shooter.weapon.rigidBody.velocity, user.position - shooter.weapon.position) > 0);
 			Assert.Contains("alarm", EngineHost.soundsPlayed);
+
+			leader = simulator.GetLeaderShip();
+			foreach (var ship in Enumerable.Range(0, simulator.totalShipsOnLevel).Select(simulator.GetShipOnLevel).Where(s => s != leader)) ship.MakeVisible();
+			int leaderPoints = leader.totalPoints.value;
+			Assert.False(leader.visible);
+			Assert.True(Task.Run(() => simulator.GetComponent<KillLeaderShipEvent>().Perform(simulator)).Wait(5000));
+			Assert.Equal(leaderPoints, leader.totalPoints.value);
 		}
 
 		[Fact]
@@ -150,6 +158,10 @@ namespace Tests
 			var npc = simulator.GetShipOnLevel(0);
 			Environment.main.ProcessShipKilledEvent(npc, user, Environment.main.morgue);
 			Assert.Equal(Config.main.maxNpcEnemiesOnLevel - 1, simulator.totalShipsOnLevel);
+			var anchor = npc.position + (Vector3)Core.Math.VectorMath2D.RotateAroundOrigin(npc.tailAnchor, npc.orientation);
+			var sections = npc.GetComponentsInChildren<TailSection>(true).Where(s => s.gameObject != npc.gameObject).ToArray();
+			Assert.Equal(Config.main.tailTotalSegments, sections.Length);
+			Assert.All(sections.Select((s, i) => Vector3.Distance(s.transform.position, anchor - Config.main.tailSectionLength * i * npc.forward)), d => Assert.True(d < 0.01f));
 			EngineHost.Frame();
 
 			Assert.Equal(Config.main.maxNpcEnemiesOnLevel, simulator.totalShipsOnLevel);

@@ -39,8 +39,8 @@ namespace Game
 
                 public override void Perform(Simulator simulator)
                 {
-                    int shipsAmount = Random.Range(minShipsToAddPoints, maxShipsToAddPoints);
-                    int totalPoints = Random.Range(minPointsAmountToDistribute, maxPointsAmountToDistribute);
+                    int shipsAmount = Random.Range(minShipsToAddPoints, maxShipsToAddPoints + 1);
+                    int totalPoints = Random.Range(minPointsAmountToDistribute, maxPointsAmountToDistribute + 1);
 
                     int pointsPerShip = totalPoints / shipsAmount;
                     int remainedPoints = totalPoints - pointsPerShip * shipsAmount;

@@ -17,7 +17,7 @@ namespace Game
                 public override void Perform(Simulator simulator)
                 {
                     NPCShip victim = GetVictim(simulator);
-                    if (!victim.visible)
+                    if (!victim.visible && HasOtherInvisibleShip(simulator, victim))
                     {
                         NPCShip killer = simulator.GetRandomInvisibleShip();
                         while (killer == victim)
@@ -28,6 +28,21 @@ namespace Game
                         PointsSetter setter = new PointsSetter(killer);
                         Environment.main.ProcessShipKilledEvent(victim, killer, setter);
                     }
+                }
+
+                // The killer is drawn among the other invisible ships, so there must be one.
+                private static bool HasOtherInvisibleShip(Simulator simulator, NPCShip victim)
+                {
+                    for (int i = 0; i < simulator.totalShipsOnLevel; i++)
+                    {
+                        NPCShip ship = simulator.GetShipOnLevel(i);
+                        if (ship != victim && !ship.visible)
+                        {
+                            return true;
+                        }
+                    }
+
+                    return false;
                 }
 
                 private class PointsSetter : IPointsDistributor

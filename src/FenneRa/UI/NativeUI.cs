@@ -61,7 +61,9 @@ namespace FenneRa.UI
 		private OnAlertDialogClosedDelegate PopAlertDialogCallback(string tag)
 		{
 			if (!string.IsNullOrEmpty(tag) && alertDialogsCallback.ContainsKey(tag)) {
-				return alertDialogsCallback[tag];
+				var callback = alertDialogsCallback[tag];
+				alertDialogsCallback.Remove(tag);
+				return callback;
 			}
 			return null;
 		}

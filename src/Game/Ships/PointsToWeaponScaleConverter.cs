@@ -9,7 +9,7 @@ namespace Game.Ships
 		{
 			var scales = Config.main.weaponSizesPoints;
 			
-			var i = 2;
+			var i = 0;
 			for(; i < scales.Length; i++)
 			{
 				if(points <= scales[i])

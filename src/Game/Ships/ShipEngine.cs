@@ -176,7 +176,7 @@ namespace Game.Ships
 				// If the movement direction changed too much, the ship is loosing his speed.
 				if(Vector3.Angle(forward, targetMovingDirection) > 1)
 				{
-					rigidBody.velocity -= rigidBody.velocity * Vector3.Angle(direction, targetMovingDirection) / 180;
+					rigidBody.velocity -= rigidBody.velocity * Vector3.Angle(forward, targetMovingDirection) / 180;
 				}
 
 				moving = true;

@@ -167,7 +167,7 @@ namespace Game.Ships
 		{
 			Vector3 sectionPosition = ship.position + VectorMath2D.RotateAroundOrigin(ship.tailAnchor, ship.orientation);
 
-			for(int i = 1; i < Config.main.tailTotalSegments; i++)
+			for(int i = 0; i < Config.main.tailTotalSegments; i++)
 			{
 				sections[i].transform.position = sectionPosition;
 				sections[i].transform.rotation = ship.rotation;
@@ -176,8 +176,8 @@ namespace Game.Ships
 
 			}
 
-			weapon.position = sectionPosition - ship.forward * weapon.volumeRadius;
-			radar.position = sectionPosition - ship.forward * radar.radius;
+			weapon.position = lastSection.transform.position - ship.forward * weapon.volumeRadius;
+			radar.position = lastSection.transform.position - ship.forward * radar.radius;
 		}
 
 		private void OnEnable()

@@ -95,6 +95,7 @@ namespace UI.HUD
         public void Close()
         {
             flyingCoin.gameObject.SetActive(false);
+            flyingCoin.OnFlightFinished -= OnFlyingCoinReachedTarget;
             WidgetManager.main.CloseTopWidget();
         }
 

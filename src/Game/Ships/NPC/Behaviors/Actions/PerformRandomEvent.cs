@@ -90,7 +90,7 @@ namespace Game.Ships.NPC.Behaviors.Actions
 			float probability = 0;
 			foreach(RandomEvent evt in events.Value)
 			{
-				if(random < evt.probability + probability)
+				if(random <= evt.probability + probability)
 				{
 					return evt;
 				}
