@@ -1,6 +1,6 @@
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using BehaviorDesigner.Runtime;
 using Game;
 using Game.Ships;
@@ -105,7 +105,9 @@ namespace Tests
 			foreach (var ship in Enumerable.Range(0, simulator.totalShipsOnLevel).Select(simulator.GetShipOnLevel).Where(s => s != leader)) ship.MakeVisible();
 			int leaderPoints = leader.totalPoints.value;
 			Assert.False(leader.visible);
-			Assert.True(Task.Run(() => simulator.GetComponent<KillLeaderShipEvent>().Perform(simulator)).Wait(5000));
+			var kill = new Thread(() => simulator.GetComponent<KillLeaderShipEvent>().Perform(simulator)) { IsBackground = true };
+			kill.Start();
+			Assert.True(kill.Join(5000));
 			Assert.Equal(leaderPoints, leader.totalPoints.value);
 		}
 
