@@ -277,7 +277,7 @@ namespace Tests
 			user.KillShipAt(Vector3.zero);
 			var npc = Npc();
 			npc.EnterCameraViewport();
-			npc.PerfromAttack();
+			npc.PerformAttack();
 			npc.weapon.position = user.position;
 			EngineHost.Frames(2);
 

@@ -143,7 +143,7 @@ namespace Tests
 			Assert.False(npc.searchingForKilledShipFood);
 			Assert.True(npc.totalPoints.value >= points);
 
-			npc.PerfromAttack();
+			npc.PerformAttack();
 			Wait(3f);
 			Assert.False(npc.weaponDetached);
 			npc.position = user.position + new Vector3(100, 0);

@@ -67,7 +67,7 @@ namespace Game
                 {
                     LocateShipOnLevel(ship);
                     ship.EnterCameraViewport();
-                    ship.PerfromAttack();
+                    ship.PerformAttack();
 
                     // Change initial direction of the weapon to make arcade game more excited.
                     Vector3 difference = Environment.main.userShip.position - ship.weapon.position;

@@ -128,17 +128,17 @@ namespace Game
                     /// <returns>Desirable amount of visible ships.</returns>
                     private int GetDesirableNumberOfVisible()
                     {
-                        int userShipPoints = (int)Environment.main.userShip.weapon.transform.localScale.x;
+                        int userWeaponScale = (int)Environment.main.userShip.weapon.transform.localScale.x;
 
-                        if (userShipPoints <= Config.main.minVisibleNpc)
+                        if (userWeaponScale <= Config.main.minVisibleNpc)
                         {
-                            return userShipPoints;
+                            return userWeaponScale;
                         }
 
                         int desirableMax = Config.main.maxVisibleNpc;
-                        if (userShipPoints < desirableMax)
+                        if (userWeaponScale < desirableMax)
                         {
-                            desirableMax = userShipPoints;
+                            desirableMax = userWeaponScale;
                         }
 
                         return Random.Range(Config.main.minVisibleNpc, desirableMax + 1);

@@ -164,10 +164,10 @@ namespace Game
                 deadShips.Enqueue(ship);
 
                 shipsOnLevel.Remove(ship);
-                BehaviorTree unasignedTree = ship.SetBehavior(null);
-                if (unasignedTree != null)
+                BehaviorTree unassignedTree = ship.SetBehavior(null);
+                if (unassignedTree != null)
                 {
-                    PushBehavior(unasignedTree);
+                    PushBehavior(unassignedTree);
                 }
             }
 

@@ -108,7 +108,7 @@ namespace UI
         /// <summary>
         /// Left empty, so Escape does nothing while this popup is on top.
         /// </summary>
-        public override void ProccessKeyEvents()
+        public override void ProcessKeyEvents()
         {
         }
 

@@ -8,7 +8,7 @@ namespace Core.UI
 		/// <summary>
 		/// Handles the keys while the widget is on top.
 		/// </summary>
-		public virtual void ProccessKeyEvents()
+		public virtual void ProcessKeyEvents()
 		{
 		}
 	}

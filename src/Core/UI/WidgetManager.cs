@@ -53,7 +53,7 @@ namespace Core.UI
 
 			if (top != null)
 			{
-				top.ProccessKeyEvents();
+				top.ProcessKeyEvents();
 			}
 		}
 

@@ -37,7 +37,7 @@ namespace Game.Ships
 		private Tail tail;
 		protected ShipEngine engine;
 		private bool insideCameraViewport;
-		private HingeJoint2D hingejoing;
+		private HingeJoint2D hingejoint;
 		private Radar radar;
 		[HideInInspector]
 		public Color color;
@@ -55,7 +55,7 @@ namespace Game.Ships
 		public EncryptedInt totalPoints { get; private set; }
 
 		public Vector3 tailEndPosition { get { return tail.endPosition; } }
-		public Vector2 tailAnchor { get { return hingejoing.anchor; } }
+		public Vector2 tailAnchor { get { return hingejoint.anchor; } }
 		public Vector3 velocity { get { return engine.velocity; }}
 
 		public Bounds boundingBox
@@ -97,7 +97,7 @@ namespace Game.Ships
 			base.Awake();
 			tailSection = GetComponent<TailSection>();
 			engine = GetComponent<ShipEngine>();
-			hingejoing = GetComponent<HingeJoint2D>();
+			hingejoint = GetComponent<HingeJoint2D>();
 			birthState = GetComponent<ShipBirthState>();
 
 			createdShips[this.gameObject] = this;

@@ -123,7 +123,7 @@ namespace UI.HUD
             totalCoinsForGame.StartCountUp(Profile.main.coins.value, null);
         }
         
-        public override void ProccessKeyEvents()
+        public override void ProcessKeyEvents()
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {

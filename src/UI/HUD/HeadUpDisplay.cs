@@ -121,7 +121,7 @@ namespace UI.HUD
             this.losingPointsWarning.SetActive(false);
         }
 
-        public override void ProccessKeyEvents()
+        public override void ProcessKeyEvents()
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {

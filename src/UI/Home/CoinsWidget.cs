@@ -77,7 +77,7 @@ namespace UI.Home
 			FenneRaInstance.main.purchaser.BuyProduct(productIndex);
 		}
 
-		public override void ProccessKeyEvents()
+		public override void ProcessKeyEvents()
 		{
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				OnCloseButtonClicked();

@@ -33,7 +33,7 @@ namespace UI.Home
 			WidgetManager.main.CloseTopWidget();
 		}
 
-		public override void ProccessKeyEvents()
+		public override void ProcessKeyEvents()
 		{
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				OnCancelButtonClick();

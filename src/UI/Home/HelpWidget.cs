@@ -26,7 +26,7 @@ namespace UI.Home
 			}
 		}
 
-		public override void ProccessKeyEvents()
+		public override void ProcessKeyEvents()
 		{
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				OnCloseButtonClick();

@@ -168,7 +168,7 @@ namespace UI.Home
 			FenneRaInstance.main.progress.ShowLeaderboard();
 		}
 
-		public override void ProccessKeyEvents()
+		public override void ProcessKeyEvents()
 		{
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				FenneRaInstance.main.ui.ShowAlertDialogWithTwoButtons("Quit", "Exit the game?", "YES", "NO", OnQuitPopupClosed);

@@ -72,7 +72,7 @@ namespace UI.Home
 			WidgetManager.main.OpenWidget(homeWidget);
 		}
 
-		public override void ProccessKeyEvents()
+		public override void ProcessKeyEvents()
 		{
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				Close();

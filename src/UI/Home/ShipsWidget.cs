@@ -216,7 +216,7 @@ namespace UI.Home
 			}
 		}
 
-		public override void ProccessKeyEvents()
+		public override void ProcessKeyEvents()
 		{
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				OnCloseButtonClicked();

@@ -25,7 +25,7 @@ namespace Game.Ships.NPC
 			searchingForKilledShipFood = false;
 		}
 
-		public void PerfromAttack()
+		public void PerformAttack()
 		{
 			Fire();
 		}
