@@ -85,8 +85,7 @@ namespace Game
                 /// <param name="ship">The <c>Ship</c> instance to be located.</param>
                 private void LocateShipOnLevel(NPCShip ship)
                 {
-                    Vector3 newPosition = GetShipPosition();
-                    ship.position = newPosition;
+                    ship.position = GetShipPosition();
 
                     float movingAreaSize = Config.main.levelMovingAreaSize;
                     Bounds movingAreaBounds = new Bounds(new Vector3(0, 0), new Vector3(movingAreaSize, movingAreaSize));
@@ -95,8 +94,7 @@ namespace Game
                     while (!movingAreaBounds.Contains(ship.position) || Physics2D.OverlapBox(shipBounds.center, shipBounds.size, 0,
                         obstaclesLayers) != null)
                     {
-                        newPosition = GetShipPosition();
-                        ship.position = newPosition;
+                        ship.position = GetShipPosition();
 
                         shipBounds = ship.boundingBox;
                     }

@@ -264,7 +264,7 @@ namespace Game
                     }
 
                     // If we get there we can calculate the target angle
-                    float targetAngle = (float)(180 / Mathf.PI) * Mathf.Atan2(distance.y, distance.x);
+                    float targetAngle = Mathf.Rad2Deg * Mathf.Atan2(distance.y, distance.x);
 
                     // Time to use our Align behavior, to turn the orientation we want...
                     Align align = new Align(new AngleTarget(targetAngle), targetRadius, slowRadius, timeToTarget);
@@ -351,7 +351,7 @@ namespace Game
                     }
 
                     // Calculate a target angle from the entities velocity
-                    float targetAngle = (float)(180 / Mathf.PI) * Mathf.Atan2(entity.velocity.y, entity.velocity.x);
+                    float targetAngle = Mathf.Rad2Deg * Mathf.Atan2(entity.velocity.y, entity.velocity.x);
 
                     // Align immitates aligning with this algorithm
                     Align align = new Align(new AngleTarget(targetAngle), targetRadius, slowRadius, timeToTarget);

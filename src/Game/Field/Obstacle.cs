@@ -19,8 +19,6 @@ namespace Game.Field
 				var ship = collision.collider.GetComponent<Ship>();
 
 				rbToBePushed = RemovePointsFrom(ship);
-
-				rbToBePushed = ship.GetComponent<Rigidbody2D>();
 			}
 			else if (collision.collider.CompareTag("Weapon"))
 			{
@@ -38,8 +36,6 @@ namespace Game.Field
 				if (ship != null)
 				{
 					rbToBePushed = RemovePointsFrom(ship);
-
-					rbToBePushed = ship.GetComponent<Rigidbody2D>();
 				}
 			}
 
@@ -64,9 +60,7 @@ namespace Game.Field
 
 			ship.Shock();
 
-			var rb = ship.GetComponent<Rigidbody2D>();
-
-			return rb;
+			return ship.GetComponent<Rigidbody2D>();
 		}
 	}
 }

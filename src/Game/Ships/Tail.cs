@@ -150,11 +150,10 @@ namespace Game.Ships
 		// Creates a new tail section from specified prefab and connects the with a previous one.
 		private T CreateSection<T>(T prefab, TailSection previousSection, Vector3 sectionPosition, float distance) where T : TailSection
 		{
-			T newSection = Instantiate(prefab, sectionPosition, ship.rotation) as T;
+			T newSection = Instantiate(prefab, sectionPosition, ship.rotation);
 
 			previousSection.ConnectWith(newSection.rigidBody, distance);
 
-			previousSection = newSection;
 			sections.Add(newSection);
 
 			return newSection;
@@ -226,7 +225,7 @@ namespace Game.Ships
 
 			for(int i = 0; i < sections.Count; i++)
 			{
-				tailSectionPositions[positionCountIndexer] = sections[i].transform.position;;
+				tailSectionPositions[positionCountIndexer] = sections[i].transform.position;
 
 				positionCountIndexer++;
 			}

@@ -56,8 +56,6 @@ namespace Game.Ships
 
 			joint.anchor = Vector2.zero;
 			joint.connectedAnchor = Vector2.zero;
-
-			joint.autoConfigureDistance = false;
 		}
 
 		#endregion

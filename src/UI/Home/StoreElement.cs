@@ -74,7 +74,6 @@ namespace UI.Home
 
 		private System.Collections.IEnumerator Animate()
 		{
-			var startTime = Time.time;
 			var initialScale = imageIcon.transform.localScale.x;
 			var minScale = new Vector3(initialScale, initialScale, 1f);
 			var maxScale = new Vector3(purchaseAnimationScale, purchaseAnimationScale, 1f);
