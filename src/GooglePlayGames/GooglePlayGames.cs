@@ -1,7 +1,4 @@
 using System;
-#if (UNITY_4_5 || UNITY_4_6 || UNITY_4_7 || UNITY_5_0 || UNITY_5_1)
-#else
-#endif
 
 namespace GooglePlayGames
 {

@@ -1,4 +1,3 @@
-using Config = Game.Config;
 using UnityEngine;
 
 namespace Game.Ships

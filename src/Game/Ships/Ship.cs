@@ -5,7 +5,6 @@ using System;
 using Core;
 using Core.Security;
 using Core.Math;
-using Config = Game.Config;
 
 namespace Game.Ships
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Config = Game.Config;
 
 namespace Game.Ships
 {

@@ -47,9 +47,9 @@ namespace UI.HUD
         /// Coin amounts set by Setup and read later by the count-up callbacks, so Setup must run
         /// before the widget is enabled.
         /// </summary>
-        Core.Security.EncryptedInt killedCoins;
-        Core.Security.EncryptedInt massCoins;
-        Core.Security.EncryptedInt coinsForLevel;
+        EncryptedInt killedCoins;
+        EncryptedInt massCoins;
+        EncryptedInt coinsForLevel;
 
         public void OnRestartButtonClicked()
 		{
