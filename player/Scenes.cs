@@ -356,7 +356,7 @@ namespace Player
 								tasks =
 								{
 									new SelectAvoidDangerTarget { targetPosition = new SharedVector3 { Name = "TargetPosition" }, dangerLayer = (LayerMask)Mask("Ship") },
-									new MoveToPosition { targetPosition = new SharedVector3 { Name = "TargetPosition" } }
+									new MoveToPosition { targetPosition = new SharedVector3 { Name = "TargetPosition" }, yieldToKilledShipFood = true }
 								}
 							}
 						}

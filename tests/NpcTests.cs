@@ -123,6 +123,21 @@ namespace Tests
 			Assert.NotEqual(heading, npc.orientation);
 
 			var target = (SharedVector3)tree.GetVariable("TargetPosition");
+			// The way to a killed ship's food passes the user's ship, close enough for the avoid rays to see it;
+			// the food still wins, and the killer reaches it well within its time and eats most of it.
+			var right = new Vector3(user.forward.y, -user.forward.x);
+			npc.position = user.position + user.forward * 2.5f - right * 4;
+			npc.orientation = user.orientation - 90;
+			var blockedVictim = Enumerable.Range(0, simulator.totalShipsOnLevel).Select(simulator.GetShipOnLevel).First(s => s != npc && s.totalPoints.value < 300);
+			blockedVictim.position = npc.position + right * 18;
+			int blockedPoints = npc.totalPoints.value + blockedVictim.totalPoints.value;
+			Environment.main.ProcessShipKilledEvent(blockedVictim, npc, Environment.main.morgue);
+			EngineHost.Frames(10);
+			Assert.True(float.IsFinite(target.Value.x));
+			Wait(4f);
+			Assert.False(npc.searchingForKilledShipFood);
+			Assert.True(npc.totalPoints.value > blockedPoints / 2);
+
 			user.position = npc.position + npc.forward * 4;
 			EngineHost.Frames(2);
 			Assert.True(float.IsFinite(target.Value.x));

@@ -19,6 +19,9 @@ namespace Game.Ships.NPC.Behaviors
 		[Tooltip("Maximum duration in seconds of moving to the position.")]
 		public SharedFloat maxMoveDuration = 3;
 
+		[Tooltip("Whether the ship keeps to its way to a killed ship's food instead of turning to the position.")]
+		public SharedBool yieldToKilledShipFood = false;
+
 		protected override void DoOnStart()
 		{
 			base.DoOnStart();
@@ -33,7 +36,10 @@ namespace Game.Ships.NPC.Behaviors
 				return TaskStatus.Success;
 			}
 
-			ship.Value.Rotate(direction);
+			if(yieldToKilledShipFood.Value == false || ship.Value.searchingForKilledShipFood == false)
+			{
+				ship.Value.Rotate(direction);
+			}
 			return TaskStatus.Running;
 		}
 
@@ -43,6 +49,7 @@ namespace Game.Ships.NPC.Behaviors
 			targetPosition = Vector3.zero;
 			arriveDistance = 2;
 			maxMoveDuration = 3;
+			yieldToKilledShipFood = false;
 		}
 	}
 }
